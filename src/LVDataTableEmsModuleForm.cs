@@ -2,6 +2,7 @@ using System;
 
 using System.ComponentModel;
 using RaltaLia.Instruments.LVDataTable;
+using RaltaLia.Windows;
 
 namespace RaltaLia.LVDacEms.LVDataTableEms
 {
