@@ -25,15 +25,15 @@ namespace RaltaLia.LVDacEms.LVDataTableEms
 		private void LVDataTableEmsModuleForm_Activated(object sender, EventArgs e)
 		{	
 			// SWP_NOMOVE and SWP_NOSIZE make the 50, 50, 0, 0 position and size arguments ignored.
-			Win32.SetWindowPos((uint)(IntPtr)this.Handle, Win32.HWND_NOTOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make non-topmost
+			Win32.SetWindowPos(this.Handle, Win32.HWND_NOTOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make non-topmost
 		}	
 
 		private void LVDataTableEmsModuleForm_Deactivate(object sender, EventArgs e)
 		{
 			// Raising to topmost and then dropping back leaves the window at the front of the
 			// ordinary windows without pinning it above everything.
-			Win32.SetWindowPos((uint)(IntPtr)this.Handle, Win32.HWND_TOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make topmost
-			Win32.SetWindowPos((uint)(IntPtr)this.Handle, Win32.HWND_NOTOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make non-topmost
+			Win32.SetWindowPos(this.Handle, Win32.HWND_TOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make topmost
+			Win32.SetWindowPos(this.Handle, Win32.HWND_NOTOPMOST, 50, 50, 0, 0, Win32.SWP_SHOWWINDOW | Win32.SWP_NOMOVE | Win32.SWP_NOSIZE); //make non-topmost
 		}
         #endregion User Code Region
 

@@ -10,6 +10,6 @@ namespace RaltaLia.Windows
 		public const uint SWP_NOSIZE = 0x0001, SWP_NOMOVE = 0x0002, SWP_SHOWWINDOW = 0x0040;
 
 		[DllImport("user32.dll")]
-		public static extern bool SetWindowPos(uint hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+		public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
 	}
 }
