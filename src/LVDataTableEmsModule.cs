@@ -38,7 +38,7 @@ namespace RaltaLia.LVDacEms.LVDataTableEms
 			}
 			else
 			{
-				mod = new LVDataTableEmsModule((IntPtr)0, 9150);
+				mod = new LVDataTableEmsModule(IntPtr.Zero, 9150);
 				mod.Initialize();
 				inst = new LVDataTable(mod, "tcp://localhost:" + 9150.ToString() + "/LVDacEmsAcq.rem", "");
 			}
