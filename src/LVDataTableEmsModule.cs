@@ -40,7 +40,7 @@ namespace RaltaLia.LVDacEms.LVDataTableEms
 			{
 				mod = new LVDataTableEmsModule(IntPtr.Zero, 9150);
 				mod.Initialize();
-				inst = new LVDataTable(mod, "tcp://localhost:" + 9150.ToString() + "/LVDacEmsAcq.rem", "");
+				inst = new LVDataTable(mod, "tcp://localhost:" + mod.ServerPort + "/LVDacEmsAcq.rem", "");
 			}
 
 
